@@ -26,7 +26,8 @@ namespace GARSAVAN
                 step = "_host";
                 // The header fields are one per line in this order: host, port, sender address,
                 // sender name, recipient address, recipient name, CC, BCC, password, subject and
-                // attachment base name. A short file leaves later fields null.
+                // attachment base name. A short file leaves later fields null, except CC, BCC and
+                // the attachment, which are then empty.
                 string _host = h.ReadLine();
                 Console.Out.WriteLine(_host);
                 
@@ -51,11 +52,11 @@ namespace GARSAVAN
                 Console.Out.WriteLine(toName);
 
                 step = "CC";
-                string CC = h.ReadLine();
+                string CC = h.ReadLine() ?? "";
                 Console.Out.WriteLine(CC);
 
                 step = "BCC";
-                string BCC = h.ReadLine();
+                string BCC = h.ReadLine() ?? "";
                 Console.Out.WriteLine(BCC);
 
                 step = "fromPassword";
@@ -67,7 +68,7 @@ namespace GARSAVAN
                 Console.Out.WriteLine(_subject);
                 
                 step = "_attachment";
-                string _attachment = h.ReadLine();
+                string _attachment = h.ReadLine() ?? "";
                 Console.Out.WriteLine(_attachment);
 
                 string buffer = "";
@@ -112,8 +113,8 @@ namespace GARSAVAN
                     step = "convert bmp";
                     // The image is read from name + ".bmp" and saved as a JPEG copy, name +
                     // ".jpg", which is the file that gets attached.
-                    System.Drawing.Image image = System.Drawing.Image.FromFile(_attachment + ".bmp");
-                    image.Save(_attachment + ".jpg", System.Drawing.Imaging.ImageFormat.Jpeg);
+                    using (System.Drawing.Image image = System.Drawing.Image.FromFile(_attachment + ".bmp"))
+                        image.Save(_attachment + ".jpg", System.Drawing.Imaging.ImageFormat.Jpeg);
                     step = "create attachment " + _attachment + ".jpg";
                     message.Attachments.Add(new System.Net.Mail.Attachment(_attachment + ".jpg"));
                 }
