@@ -4,26 +4,26 @@ class ProcessDemo
 {
     public static void Main()
     {
-        killftibtwsexe("FTIBTWS");
-        killftibtwsexe("IBORDER");
-        killftibtwsexe("FTSERVER");
-        killftibtwsexe("FTDTNIQ");
-        killftibtwsexe("FTDTNIQHIST");
+        KillProcesses("FTIBTWS");
+        KillProcesses("IBORDER");
+        KillProcesses("FTSERVER");
+        KillProcesses("FTDTNIQ");
+        KillProcesses("FTDTNIQHIST");
     }
-    private static void killftibtwsexe(string filetokill)
+    private static void KillProcesses(string processName)
     {
-        int run1 = 0;
-        Process[] ftibtwcCollection = Process.GetProcessesByName(filetokill);
-        int programcounter = ftibtwcCollection.Length;
-        while (programcounter > 0)
+        int processId = 0;
+        Process[] processes = Process.GetProcessesByName(processName);
+        int remaining = processes.Length;
+        while (remaining > 0)
         {
-            run1 = ftibtwcCollection[programcounter - 1].Id;
-		   programcounter = programcounter - 1;
+            processId = processes[remaining - 1].Id;
+		   remaining = remaining - 1;
             try
             {
-                using (Process exeToKill = Process.GetProcessById(run1))
+                using (Process exeToKill = Process.GetProcessById(processId))
                 {
-                    if (exeToKill.ProcessName == filetokill)
+                    if (exeToKill.ProcessName == processName)
                     {
                         exeToKill.Kill();
                         exeToKill.WaitForExit();
