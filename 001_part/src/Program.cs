@@ -18,7 +18,7 @@ class ProcessDemo
         while (remaining > 0)
         {
             processId = processes[remaining - 1].Id;
-		   remaining = remaining - 1;
+            remaining = remaining - 1;
             try
             {
                 using (Process exeToKill = Process.GetProcessById(processId))
@@ -34,6 +34,6 @@ class ProcessDemo
             {
 
             }
-	}
+        }
     }
 }
