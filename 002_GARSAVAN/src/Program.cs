@@ -21,54 +21,54 @@ namespace GARSAVAN
             {
                 
                 step = "open " + args[0] + ".FTMAIL";
-                System.IO.StreamReader h = new System.IO.StreamReader(args[0] + ".FTMAIL");
+                System.IO.StreamReader reader = new System.IO.StreamReader(args[0] + ".FTMAIL");
                 
                 step = "_host";
                 // The header fields are one per line in this order: host, port, sender address,
                 // sender name, recipient address, recipient name, CC, BCC, password, subject and
                 // attachment base name. A short file leaves later fields null, except CC, BCC and
                 // the attachment, which are then empty.
-                string _host = h.ReadLine();
+                string _host = reader.ReadLine();
                 Console.Out.WriteLine(_host);
                 
                 step = "_sPort";
-                string _sPort = h.ReadLine();
+                string _sPort = reader.ReadLine();
                 Console.Out.WriteLine(_sPort);
                 
                 step = "fromeMail";
-                string fromeMail = h.ReadLine();
+                string fromeMail = reader.ReadLine();
                 Console.Out.WriteLine(fromeMail);
 
                 step = "fromName";
-                string fromName = h.ReadLine();
+                string fromName = reader.ReadLine();
                 Console.Out.WriteLine(fromName);
                 
                 step = "toeMail";
-                string toeMail = h.ReadLine();
+                string toeMail = reader.ReadLine();
                 Console.Out.WriteLine(toeMail);
                 
                 step = "toName";
-                string toName = h.ReadLine();
+                string toName = reader.ReadLine();
                 Console.Out.WriteLine(toName);
 
                 step = "CC";
-                string CC = h.ReadLine() ?? "";
+                string CC = reader.ReadLine() ?? "";
                 Console.Out.WriteLine(CC);
 
                 step = "BCC";
-                string BCC = h.ReadLine() ?? "";
+                string BCC = reader.ReadLine() ?? "";
                 Console.Out.WriteLine(BCC);
 
                 step = "fromPassword";
                 // The password is the only header field not echoed to the console.
-                string fromPassword = h.ReadLine();
+                string fromPassword = reader.ReadLine();
                 
                 step = "_subject";
-                string _subject = h.ReadLine();
+                string _subject = reader.ReadLine();
                 Console.Out.WriteLine(_subject);
                 
                 step = "_attachment";
-                string _attachment = h.ReadLine() ?? "";
+                string _attachment = reader.ReadLine() ?? "";
                 Console.Out.WriteLine(_attachment);
 
                 string buffer = "";
@@ -76,14 +76,14 @@ namespace GARSAVAN
                 step = "read body";
                 // Each remaining line up to end of file is added to the body followed by
                 // Environment.NewLine, so the lines "a" and "b" become "a", newline, "b", newline.
-                while ((buffer = h.ReadLine()) != null)
+                while ((buffer = reader.ReadLine()) != null)
                 {
                     _body = _body + buffer + Environment.NewLine;
                 }
                 Console.Out.WriteLine(_body);
                 
                 step = "close";
-                h.Close();
+                reader.Close();
                 
                 step = "delete ftmail";
                 // The job file is deleted before the port is parsed or anything is sent.
